@@ -144,6 +144,11 @@ public class BikeController : MonoBehaviour
 		}
 	}
 
+	private void Update()
+	{
+		HandleKeyboardInput();
+	}
+
 	private void FixedUpdate()
 	{
 		if(GameStateManager.gameState == GameStateManager.GameState.PLAY)

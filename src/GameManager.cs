@@ -259,6 +259,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public static void ReadyToLoadLevel()
     {
+        isJustLoaded = false;
         SceneManager.LoadScene(selectedLevelIndex.ToString());
     }
 
