@@ -282,9 +282,8 @@ public static class Scenes
 
         GameObject levelItem = Make("Level item");
         Animate(levelItem);
-        GameObject replay = Make("Plays", levelItem);
-        Label("Count", replay);
-        Component<LevelItem>(levelItem, l => { l.levelText = Label("Level", levelItem); l.levelScoreText = Label("Score", levelItem); l.replayIndicator = replay; });
+        Component<LevelItem>(levelItem, l => { l.levelText = Label("Level", levelItem); l.levelScoreText = Label("Score", levelItem); l.replayIndicator = Make("Plays", levelItem); });
+        Label("Count", levelItem.GetComponent<LevelItem>().replayIndicator);
         Host.Prefab(levelItem);
         GameObject levelList = Make("Level list", levels);
         GameObject next = Make("Next level", levelList);
