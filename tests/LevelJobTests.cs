@@ -6,6 +6,9 @@ public class LevelJobTests
 {
     private const string PlayLevel1 = "wait 0.5; click level 1; wait 1; click go; wait 3.5; ";
     private const string MeetLevel1Goals = "pose 10 0 30 5; wait 1.5; pose 20 2 0 5; wait 0.3; pose 30 0 0 0; wait 1; ";
+    private const string BuyLevels2And3 = "wait 0.5; click next-level; click next-level; click next-level; click next-level; wait 1; ";
+    private const string BackFlip = "pose 40 3 100 5; wait 0.1; pose 40 3 200 5; wait 0.1; pose 40 3 280 5; wait 0.1; pose 40 3 320 5; ";
+    private const string FrontFlip = "pose 40 3 0 5; wait 0.1; pose 40 3 -100 5; wait 0.1; pose 40 3 -200 5; wait 0.1; pose 40 3 -280 5; wait 0.1; pose 40 3 0 5; ";
     private readonly ExampleRun run = new ExampleRun();
 
     [Fact]
@@ -50,8 +53,8 @@ public class LevelJobTests
         string[] shows = ExampleRun.Shows(run.Play(PlayLevel1 +
             "pose 10 0 30 5; wait 0.4; show; pose 10 0 0 0; wait 2; " +
             "pose 20 2 0 5; wait 0.3; show; pose 30 0 0 0; wait 0.8; show; wait 2; " +
-            "pose 40 3 100 5; wait 0.1; pose 40 3 200 5; wait 0.1; pose 40 3 280 5; wait 0.1; pose 40 3 320 5; wait 0.5; show; " +
-            "pose 40 3 0 5; wait 0.1; pose 40 3 -100 5; wait 0.1; pose 40 3 -200 5; wait 0.1; pose 40 3 -280 5; wait 0.1; pose 40 3 0 5; wait 0.1; wait 1; show; " +
+            BackFlip + "wait 0.5; show; " +
+            FrontFlip + "wait 1.1; show; " +
             "wait 2; pose 60 0 -30 5; wait 0.4; show; pose 60 0 0 0; wait 3; show"));
         Assert.Contains("Canvas/Trick/Name: Wheelie!", shows[0]);
         Assert.Contains("Canvas/Trick/Name: Airing!", shows[1]);
@@ -67,10 +70,10 @@ public class LevelJobTests
     public void GoalWidgetsCountDownAndTurnDone()
     {
         string toMenu = "click pause; wait 0.5; click pause-exit; wait 1.5; ";
-        string[] shows = ExampleRun.Shows(run.Play("wait 0.5; click next-level; click next-level; click next-level; click next-level; wait 1; " +
+        string[] shows = ExampleRun.Shows(run.Play(BuyLevels2And3 +
             PlayLevel1 + "pose 10 0 30 5; wait 0.5; show; wait 1; pose 20 2 0 5; wait 0.3; pose 30 0 0 0; wait 1; show; " + toMenu +
-            "click level 2; wait 1; click go; wait 3.5; show; pose 40 3 100 5; wait 0.1; pose 40 3 200 5; wait 0.1; pose 40 3 280 5; wait 0.1; pose 40 3 320 5; wait 0.5; " +
-            "pose 40 3 0 5; wait 0.1; pose 40 3 -100 5; wait 0.1; pose 40 3 -200 5; wait 0.1; pose 40 3 -280 5; wait 0.1; pose 40 3 0 5; wait 0.5; show; " + toMenu +
+            "click level 2; wait 1; click go; wait 3.5; show; " + BackFlip + "wait 0.5; " +
+            FrontFlip + "wait 0.5; show; " + toMenu +
             "click level 3; wait 1; click go; wait 3.5; pose 60 0 -30 5; wait 0.6; show; wait 1; show"));
         Assert.Contains("Money goal/Amount: 10\n", shows[0]);
         Assert.Contains("Wheelie goal/Amount: 0.7S", shows[0]);
@@ -169,7 +172,7 @@ public class LevelJobTests
         Assert.Contains("scene 2, state PLAY_COUNT_DOWN", shows[1]);
         Assert.Contains("Canvas/Objectives/Title: LEVEL 2", shows[1]);
 
-        string last = ExampleRun.Shows(new ExampleRun().Play("wait 0.5; click next-level; click next-level; click next-level; click next-level; wait 1; click level 3; wait 1; click go; wait 3.5; pose 60 0 -30 5; wait 2; finish; wait 2; show"))[0];
+        string last = ExampleRun.Shows(new ExampleRun().Play(BuyLevels2And3 + "click level 3; wait 1; click go; wait 3.5; pose 60 0 -30 5; wait 2; finish; wait 2; show"))[0];
         Assert.Contains("scene 3, state GAME_WON", last);
         Assert.DoesNotContain("win-next", last);
     }
