@@ -205,14 +205,9 @@ namespace UnityEngine
         /// <summary>Copies every field; references into the copied hierarchy point into the copy.</summary>
         private static void CopyFields(Component from, Component to, Dictionary<object, object> map)
         {
-            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
-            {
+            for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.FieldType == typeof(bool) && (f.Name == "awoken" || f.Name == "started")) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
-                }
-            }
         }
 
         private static object Remap(object value, Dictionary<object, object> map)
