@@ -96,7 +96,8 @@ namespace UnityEngine
             return false;
         }
 
-        private static IEnumerable<T> Live<T>() where T : Component =>
+        /// <summary>The components of that type on active scene objects.</summary>
+        internal static IEnumerable<T> Live<T>() where T : Component =>
             SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToList();
 
         private static void Broadcast(string method)
