@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>The jobs of a level (shared/JOBS.md 9-19), each played through the example program.</summary>
+/// <summary>One test per job of a level, each played through the example program.</summary>
 public class LevelJobTests
 {
     private const string PlayLevel1 = "wait 0.5; click level 1; wait 1; click go; wait 3.5; ";

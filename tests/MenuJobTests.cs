@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>The menu's jobs (shared/JOBS.md 1-8), each played through the example program.</summary>
+/// <summary>One test per job of the menu, each played through the example program.</summary>
 public class MenuJobTests
 {
     private readonly ExampleRun run = new ExampleRun();
