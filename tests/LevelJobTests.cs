@@ -137,7 +137,7 @@ public class LevelJobTests
     [Fact]
     public void RewardedVideoDoublesTheRunsCash()
     {
-        string output = run.Play(PlayLevel1 + "pose 20 2 0 5; wait 0.5; pose 30 0 0 0; crash; wait 2; click over-double; wait 2; show; " + "click over-exit; wait 1; click level 1; wait 1; click go; wait 3.5; " + MeetLevel1Goals + "finish; wait 2; click win-double; wait 2; show");
+        string output = run.Play(PlayLevel1 + "pose 20 2 0 5; wait 0.5; pose 30 0 0 0; crash; wait 2; click over-double; wait 2; show; click over-exit; wait 0.5; " + PlayLevel1 + MeetLevel1Goals + "finish; wait 2; click win-double; wait 2; show");
         string[] shows = ExampleRun.Shows(output);
         Assert.Contains("Rewarded Video opened", output);
         Assert.Contains("money 11000", shows[0]);
