@@ -341,9 +341,9 @@ public static class Scenes
         MoneyScore moneyScore = Component<MoneyScore>(score, m => { m.pointAddingSpeed = 10; m.minSoundWait = 0.5f; });
 
         GameObject trickManager = Make("Trick manager", null, "TrickManager");
-        Component<AiringTrickHandler>(trickManager, h => { h.pointsPerSecond = 600; h.groundRaycastLength = 0.2f; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
-        Component<WheelieTrickHandler>(trickManager, h => { h.minDistanceThreshold = 0.3f; h.groundedWheelMinDistance = 0.1f; h.minTimeThreshold = 0.2f; h.minSpeedThreshold = 1; h.pointsPerSecond = 300; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
-        Component<StoppieTrickHandler>(trickManager, h => { h.minDistanceThreshold = 0.3f; h.groundedWheelMinDistance = 0.1f; h.minTimeThreshold = 0.2f; h.minSpeedThreshold = 1; h.pointsPerSecond = 300; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
+        Component<AiringTrickHandler>(trickManager, h => { h.pointsPerSecond = 450; h.groundRaycastLength = 0.2f; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
+        Component<WheelieTrickHandler>(trickManager, h => { h.minDistanceThreshold = 0.3f; h.groundedWheelMinDistance = 0.1f; h.minTimeThreshold = 0.2f; h.minSpeedThreshold = 1; h.pointsPerSecond = 270; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
+        Component<StoppieTrickHandler>(trickManager, h => { h.minDistanceThreshold = 0.3f; h.groundedWheelMinDistance = 0.1f; h.minTimeThreshold = 0.2f; h.minSpeedThreshold = 1; h.pointsPerSecond = 270; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
         Component<BackFlipTrickHandler>(trickManager, h => { h.angleThreshold = 300; h.pointsPerFlip = 500; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
         Component<FrontFlipTrickHandler>(trickManager, h => { h.angleThreshold = 60; h.pointsPerFlip = 500; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });
         Component<LandingTrickHandler>(trickManager, h => { h.perfectLandingPoints = 200; h.groundRaycastLength = 0.2f; h.obstaclesMask = ground; h.moneyScore = moneyScore; h.trickHandler = tricks; });

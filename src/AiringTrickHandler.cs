@@ -14,6 +14,7 @@ public class AiringTrickHandler : MonoBehaviour {
 	public TrickEventHandler trickHandler;
 	public bool drawDebugRays;
 	private bool isAiring;
+	private float pointAccumulator;
 	private CircleCollider2D frontWheel;
 	private CircleCollider2D rearWheel;
 	/// <summary>
@@ -77,9 +78,10 @@ public class AiringTrickHandler : MonoBehaviour {
 			isAiring = true;
 		}
 
-		// Truncation drops fractions each frame: 50 points per second at 0.016 s gives 0, so low
-		// rates may pay nothing.
-		int pointsThisFrame = (int)(pointsPerSecond * Time.deltaTime);
+		// Fractions of a point carry over to the next frame, so a low rate still pays in full.
+		pointAccumulator += pointsPerSecond * Time.deltaTime;
+		int pointsThisFrame = (int)pointAccumulator;
+		pointAccumulator -= pointsThisFrame;
 		moneyScore.AddPoints (pointsThisFrame);
 	}
 

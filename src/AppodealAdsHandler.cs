@@ -116,8 +116,8 @@ public class AppodealAdsHandler : MonoBehaviour, AppodealAds.Unity.Common.IInter
     }
 
     /// <summary>
-    /// The caller is kept until a rewarded video finishes; a later call replaces it, so only the
-    /// most recent caller gets the reward.
+    /// The caller is kept until another rewarded video is asked for; a later call replaces it, so
+    /// only the most recent caller gets the reward.
     /// </summary>
     public void ShowDoubleCashRewardedVideo(MonoBehaviour doubleCashCallback)
     {
@@ -129,12 +129,14 @@ public class AppodealAdsHandler : MonoBehaviour, AppodealAds.Unity.Common.IInter
     public void showRewardedOrVideo(GameManager gameManager)
     {
         callbackGm = gameManager;
+        doubleCashCaller = null;
         Appodeal.show(Appodeal.REWARDED_VIDEO);
     }
 
     public void showRewardedOrVideo(LevelItem cb)
     {
         callback = cb;
+        doubleCashCaller = null;
         Appodeal.show(Appodeal.REWARDED_VIDEO);
     }
 

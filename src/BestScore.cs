@@ -20,7 +20,7 @@ public class BestScore : MonoBehaviour {
 		GameManager.LevelData levelData = GameManager.GetLevelData (GameManager.selectedLevelIndex);
 		// A best score is shown only for levels already stored as complete; otherwise the label
 		// says "level not completed".
-		if (levelData.isComplete && !goals.IsLevelComplete()) {
+		if (levelData.isComplete) {
 			if (GameStateManager.gameState == GameStateManager.GameState.GAME_OVER) { // set best score while game is over.
 				if (pointsEarned > bestScore) {
 					GetComponent<Text> ().text = "new best Score!";

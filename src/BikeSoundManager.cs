@@ -39,7 +39,7 @@ public class BikeSoundManager : MonoBehaviour
 			UpdateSingleGear();
 		}
 
-		if(GameStateManager.gameState == GameStateManager.GameState.PLAY && engineSound.isPlaying == false)
+		if(GameStateManager.gameState == GameStateManager.GameState.PLAY && engineSound.isPlaying == false && rearWheelJoint != null)
 		{
 			engineSound.Play();
 		}

@@ -27,9 +27,8 @@ public class DebugInfo : MonoBehaviour {
             totalIncomeAllLevels += data.totalMoney;
         }
 
-        // With no recorded plays this divides by zero, giving NaN or infinity; the int cast then
-        // turns that into an unspecified value.
-        float totalAverage = totalIncomeAllLevels / totalTimesPlayedAllLevels;
+        // With no recorded plays the average is 0.
+        float totalAverage = totalTimesPlayedAllLevels > 0 ? totalIncomeAllLevels / totalTimesPlayedAllLevels : 0;
         string averageText = "Average Income/Play for " + GameManager.levelsUnlocked + " unlocked levels played " + totalTimesPlayedAllLevels + " times total: ${0:n0}";
         // Example: 3 plays earning 1,000 in total shows $333, because the cast truncates.
         averageText = string.Format(averageText, (int)totalAverage);

@@ -12,7 +12,7 @@ public class MenuScreenHeightAdjuster : MonoBehaviour
 		if(layoutElement != null && viewport != null)
         {
             layoutElement.minHeight = viewport.rect.height;
+            print("==> Viewport Height: " + viewport.rect.height);
         }
-        print("==> Viewport Height: " + viewport.rect.height);
     }
 }

@@ -32,10 +32,10 @@ public class MoneyScore : MonoBehaviour {
 			{
 				audio.Play();
 			}
-			// Can step past zero, so pointsEarned may exceed the points added by up to
-			// pointAddingSpeed minus one.
-			pendingPoints -= pointAddingSpeed;
-			pointsEarned += pointAddingSpeed;
+			// Steps by at most the points still pending, so pointsEarned ends at the points added.
+			int step = Mathf.Min(pointAddingSpeed, pendingPoints);
+			pendingPoints -= step;
+			pointsEarned += step;
 			
 			text.text = string.Format("${0:n0}", pointsEarned);
 		}

@@ -47,7 +47,11 @@ public class PauseMenu : MonoBehaviour {
 	private IEnumerator PauseDelayed()
 	{
 		yield return new WaitForSeconds(0.2f);
-		Time.timeScale = 0;
+		// A resume during the delay has already set the state back to PLAY.
+		if (GameStateManager.gameState == GameStateManager.GameState.PAUSE)
+		{
+			Time.timeScale = 0;
+		}
 	}
 	
 	/*
@@ -55,8 +59,7 @@ public class PauseMenu : MonoBehaviour {
 	 */
 	public void OnResumeClicked()
 	{
-		// Resuming sets time back to 1 and the state to PLAY; a resume within 0.2 seconds of
-		// pausing is undone when the pending delay sets timeScale to 0.
+		// Resuming sets time back to 1 and the state to PLAY, so a pending delay leaves time running.
 		Time.timeScale = 1;
 		GetComponent<Animator>().SetBool("Opened", false);
 		GameStateManager.gameState = GameStateManager.GameState.PLAY;

@@ -16,6 +16,7 @@ public class StoppieTrickHandler : MonoBehaviour {
 	public TrickEventHandler trickHandler;
 	public bool showDebugRays;
 	private float duration;
+	private float pointAccumulator;
 	[HideInInspector]
 	public bool stoppieInitiated;
 
@@ -34,6 +35,10 @@ public class StoppieTrickHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (GameStateManager.gameState != GameStateManager.GameState.PLAY) {
+			// A run that has ended stops the stoppie, so the stoppie goal stops counting.
+			if (GameStateManager.gameState != GameStateManager.GameState.PAUSE) {
+				stoppieInitiated = false;
+			}
 			return;
 		}
 		// The stoppie must last minTimeThreshold seconds before the pop-up and points start.
@@ -56,8 +61,10 @@ public class StoppieTrickHandler : MonoBehaviour {
 
 	private void AccumulatePoints()
 	{
-		// Same per-frame truncation as airing: a low rate at high frame rates can yield 0.
-		int pointsThisFrame = (int)(pointsPerSecond * Time.deltaTime);
+		// Fractions of a point carry over to the next frame, so a low rate still pays in full.
+		pointAccumulator += pointsPerSecond * Time.deltaTime;
+		int pointsThisFrame = (int)pointAccumulator;
+		pointAccumulator -= pointsThisFrame;
 		moneyScore.AddPoints (pointsThisFrame);
 	}
 

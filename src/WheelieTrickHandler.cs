@@ -14,7 +14,7 @@ public class WheelieTrickHandler : MonoBehaviour {
 	public MoneyScore moneyScore;
 	public TrickEventHandler trickHandler;
 	public bool showDebugRays;
-	private int pointAccumulator;
+	private float pointAccumulator;
 	private float duration;
 	[HideInInspector]
 	public bool wheelieInitiated;
@@ -34,6 +34,10 @@ public class WheelieTrickHandler : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (GameStateManager.gameState != GameStateManager.GameState.PLAY) {
+			// A run that has ended stops the wheelie, so the wheelie goal stops counting.
+			if (GameStateManager.gameState != GameStateManager.GameState.PAUSE) {
+				wheelieInitiated = false;
+			}
 			return;
 		}
 		// The pop-up and points start only after minTimeThreshold seconds of continuous wheelie.
@@ -55,7 +59,10 @@ public class WheelieTrickHandler : MonoBehaviour {
 
 	private void AccumulatePoints()
 	{
-		int pointsThisFrame = (int)(pointsPerSecond * Time.deltaTime);
+		// Fractions of a point carry over to the next frame, so a low rate still pays in full.
+		pointAccumulator += pointsPerSecond * Time.deltaTime;
+		int pointsThisFrame = (int)pointAccumulator;
+		pointAccumulator -= pointsThisFrame;
 		moneyScore.AddPoints (pointsThisFrame);
 	}
 

@@ -111,7 +111,7 @@ public class GameRuleTests
             "pose 40 3 100 5; wait 0.1; pose 40 3 200 5; wait 0.1; pose 40 3 80 5; wait 0.1; pose 40 3 280 5; wait 0.1; pose 40 3 320 5; wait 0.1; " +
             "pose 40 3 0 5; wait 0.1; pose 40 3 -100 5; wait 0.1; pose 40 3 -280 5; wait 0.1; pose 40 3 0 5; wait 0.1; pose 10 0 0 0; wait 3; show"));
         // Airing and the landing alone: no flip's 500.
-        Assert.Contains("Canvas/Score/Money: $740", shows[0]);
+        Assert.Contains("Canvas/Score/Money: $605", shows[0]);
     }
 
     [Fact]

@@ -63,7 +63,7 @@ public class LevelJobTests
         Assert.Contains("Canvas/Trick/Name: Front Flip", shows[4]);
         Assert.Contains("Canvas/Trick/Name: Stoppie!", shows[5]);
         Assert.DoesNotContain("Canvas/Trick", shows[6]);
-        Assert.Contains("Canvas/Score/Money: $4,090", shows[6]);
+        Assert.Contains("Canvas/Score/Money: $3,386", shows[6]);
     }
 
     [Fact]
@@ -75,7 +75,7 @@ public class LevelJobTests
             "click level 2; wait 1; click go; wait 3.5; show; " + BackFlip + "wait 0.5; " +
             FrontFlip + "wait 0.5; show; " + toMenu +
             "click level 3; wait 1; click go; wait 3.5; pose 60 0 -30 5; wait 0.6; show; wait 1; show"));
-        Assert.Contains("Money goal/Amount: 10\n", shows[0]);
+        Assert.Contains("Money goal/Amount: 19\n", shows[0]);
         Assert.Contains("Wheelie goal/Amount: 0.7S", shows[0]);
         Assert.Contains("Canvas/Goal widgets/Money goal [completed]\nCanvas/Goal widgets/Money goal/Amount: EARNED", shows[1]);
         Assert.Contains("Canvas/Goal widgets/Wheelie goal [completed]\nCanvas/Goal widgets/Wheelie goal/Amount: DONE", shows[1]);
@@ -84,6 +84,12 @@ public class LevelJobTests
         Assert.Contains("Front flip goal/Amount: DONE\nCanvas/Goal widgets/Back flip goal [completed]\nCanvas/Goal widgets/Back flip goal/Amount: DONE", shows[3]);
         Assert.Contains("Stoppie goal/Amount: 0.6S", shows[4]);
         Assert.Contains("Stoppie goal/Amount: DONE", shows[5]);
+
+        // A run that ends mid-wheelie or mid-stoppie stops that goal's countdown.
+        string[] ended = ExampleRun.Shows(new ExampleRun().Play(BuyLevels2And3 + PlayLevel1 + "pose 10 0 30 5; wait 0.5; crash; wait 2; show; click over-exit; wait 2; " +
+            "click level 3; wait 1; click go; wait 3.5; pose 60 0 -30 5; wait 0.5; crash; wait 2; show"));
+        Assert.Contains("Wheelie goal/Amount: 0.7S", ended[0]);
+        Assert.Contains("Stoppie goal/Amount: 0.7S", ended[1]);
     }
 
     [Fact]
@@ -91,10 +97,10 @@ public class LevelJobTests
     {
         string output = run.Play(PlayLevel1 + MeetLevel1Goals + "finish; wait 2; show; click win-exit; wait 2; show; " + PlayLevel1 + "finish; wait 1; show");
         string[] shows = ExampleRun.Shows(output);
-        Assert.Contains("state GAME_WON, money 10780, levels unlocked 2", shows[0]);
-        Assert.Contains("Canvas/Victory/Money: $780", shows[0]);
-        Assert.Single(Regex.Matches(output, "Analytics event LevelComplete: level_id=1, time_elapsed=4, points_earned=780, attempt_number=1"));
-        Assert.Contains("Level item/Level: 1\nCanvas/Pages/Viewport/Content/Levels/Level list/Level item/Score: +$780\nCanvas/Pages/Viewport/Content/Levels/Level list/Level item/Plays/Count: 1", shows[1]);
+        Assert.Contains("state GAME_WON, money 10690, levels unlocked 2", shows[0]);
+        Assert.Contains("Canvas/Victory/Money: $690", shows[0]);
+        Assert.Single(Regex.Matches(output, "Analytics event LevelComplete: level_id=1, time_elapsed=4, points_earned=690, attempt_number=1"));
+        Assert.Contains("Level item/Level: 1\nCanvas/Pages/Viewport/Content/Levels/Level list/Level item/Score: +$690\nCanvas/Pages/Viewport/Content/Levels/Level list/Level item/Plays/Count: 1", shows[1]);
         Assert.Contains("state GAME_WON", shows[2]);
         Assert.Contains("Goal widgets/Completed: level completed", shows[2]);
 
@@ -125,12 +131,12 @@ public class LevelJobTests
     {
         string crash = "pose 20 2 0 5; wait 0.5; pose 30 0 0 0; crash; wait 2; show; ";
         string[] shows = ExampleRun.Shows(run.Play(PlayLevel1 + crash + "click over-restart; wait 1; " + crash + "click over-restart; wait 1; " + crash + "click over-exit; wait 2; show"));
-        Assert.Contains("state GAME_OVER, money 10500", shows[0]);
-        Assert.Contains("Canvas/Game over/Money: $500\nCanvas/Game over/Best score: level not completed\nCanvas/Game over/Next level hint/Plays left: 2", shows[0]);
+        Assert.Contains("state GAME_OVER, money 10425", shows[0]);
+        Assert.Contains("Canvas/Game over/Money: $425\nCanvas/Game over/Best score: level not completed\nCanvas/Game over/Next level hint/Plays left: 2", shows[0]);
         Assert.Contains("Next level hint/Plays left: 1", shows[1]);
         Assert.Contains("levels unlocked 2", shows[2]);
         Assert.Contains("Canvas/Game over/Next level hint [next level unlocked]", shows[2]);
-        Assert.Contains("money 11500, levels unlocked 2", shows[3]);
+        Assert.Contains("money 11275, levels unlocked 2", shows[3]);
         Assert.Contains("Level item/Score: Incomplete\nCanvas/Pages/Viewport/Content/Levels/Level list/Level item/Plays/Count: 3", shows[3]);
     }
 
@@ -140,11 +146,11 @@ public class LevelJobTests
         string output = run.Play(PlayLevel1 + "pose 20 2 0 5; wait 0.5; pose 30 0 0 0; crash; wait 2; click over-double; wait 2; show; click over-exit; wait 0.5; " + PlayLevel1 + MeetLevel1Goals + "finish; wait 2; click win-double; wait 2; show");
         string[] shows = ExampleRun.Shows(output);
         Assert.Contains("Rewarded Video opened", output);
-        Assert.Contains("money 11000", shows[0]);
-        Assert.Contains("Canvas/Game over/Money: $1,000", shows[0]);
+        Assert.Contains("money 10850", shows[0]);
+        Assert.Contains("Canvas/Game over/Money: $850", shows[0]);
         Assert.DoesNotContain("over-double", shows[0]);
-        Assert.Contains("money 12560", shows[1]);
-        Assert.Contains("Canvas/Victory/Money: $1,560", shows[1]);
+        Assert.Contains("money 12230", shows[1]);
+        Assert.Contains("Canvas/Victory/Money: $1,380", shows[1]);
     }
 
     [Fact]
