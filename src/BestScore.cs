@@ -16,7 +16,6 @@ public class BestScore : MonoBehaviour {
 	}
 
 	public void DetermineBestScore(int pointsEarned) {
-        Goals goals = GameObject.FindGameObjectWithTag ("Goals").GetComponent<Goals>();
 		GameManager.LevelData levelData = GameManager.GetLevelData (GameManager.selectedLevelIndex);
 		// A best score is shown only for levels already stored as complete; otherwise the label
 		// says "level not completed".
