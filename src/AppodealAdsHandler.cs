@@ -259,8 +259,8 @@ public class AppodealAdsHandler : MonoBehaviour, AppodealAds.Unity.Common.IInter
     {
         if (doubleCashCaller is GameOver)
         {
-            GameOver victory = doubleCashCaller as GameOver;
-            victory.DoubleCashEarned();
+            GameOver gameOver = doubleCashCaller as GameOver;
+            gameOver.DoubleCashEarned();
         }
         else if (doubleCashCaller is Victory)
         {

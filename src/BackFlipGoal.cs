@@ -51,7 +51,7 @@ public class BackFlipGoal : MonoBehaviour {
 	
 	private void SetText()
 	{
-		int changed = goal - flipsPerformed;
-		GetComponentInChildren<Text>().text = string.Format("x{0:n0}", changed);
+		int remaining = goal - flipsPerformed;
+		GetComponentInChildren<Text>().text = string.Format("x{0:n0}", remaining);
 	}
 }

@@ -50,7 +50,7 @@ public class FrontFlipGoal : MonoBehaviour {
 	
 	private void SetText()
 	{
-		int changed = goal - flipsPerformed;
-		GetComponentInChildren<Text>().text = string.Format("x{0:n0}", changed);
+		int remaining = goal - flipsPerformed;
+		GetComponentInChildren<Text>().text = string.Format("x{0:n0}", remaining);
 	}
 }

@@ -51,8 +51,8 @@ public class LevelItem : MonoBehaviour
 
     public void OnClickListener()
     {
-        BikeSelectionCamera bike = GameObject.FindGameObjectWithTag("BikeCamera").GetComponent<BikeSelectionCamera>();
-        BikeInformation info = bike.bikes[bike.targetIndex].GetComponentInChildren<BikeInformation>();
+        BikeSelectionCamera bikeCamera = GameObject.FindGameObjectWithTag("BikeCamera").GetComponent<BikeSelectionCamera>();
+        BikeInformation info = bikeCamera.bikes[bikeCamera.targetIndex].GetComponentInChildren<BikeInformation>();
         if(!info.bikeData.isUnlocked)
         {
             GameManager.SetSelectedBikeIndex(0);

@@ -46,8 +46,8 @@ public class PerfectLandingGoal : MonoBehaviour {
 	
 	private void SetText()
 	{
-		int changed = goal - landingsPerformed;
+		int remaining = goal - landingsPerformed;
 		// Plain concatenation, so unlike the flip goals there are no thousands separators.
-		GetComponentInChildren<Text>().text = "x" + changed;
+		GetComponentInChildren<Text>().text = "x" + remaining;
 	}
 }

@@ -6,7 +6,7 @@ public class WheelieGoal : MonoBehaviour {
 	public Sprite completedBackground;
 
 	private float goal;
-	private float durationGoal;
+	private float remainingDuration;
 	private bool isCompleted;
 	private WheelieTrickHandler trickHandler;
 	
@@ -21,10 +21,10 @@ public class WheelieGoal : MonoBehaviour {
 		// toward the goal.
 		if (!isCompleted && trickHandler.wheelieInitiated)
 		{
-			durationGoal -= Time.deltaTime;
-			if (durationGoal > 0)
+			remainingDuration -= Time.deltaTime;
+			if (remainingDuration > 0)
 			{
-				SetText(durationGoal);
+				SetText(remainingDuration);
 			}
 			else
 			{
@@ -41,7 +41,7 @@ public class WheelieGoal : MonoBehaviour {
 	public void InitializeGoal(float amount)
 	{
 		goal = amount;
-		durationGoal = amount;
+		remainingDuration = amount;
 		SetText(amount);
 	}
 	
