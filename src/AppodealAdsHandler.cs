@@ -89,10 +89,8 @@ public class AppodealAdsHandler : MonoBehaviour, AppodealAds.Unity.Common.IInter
         Appodeal.setSkippableVideoCallbacks(this);
         Appodeal.setRewardedVideoCallbacks(this);
 
-        var appKey = androidAppKey;
-
         // The ad types passed here must include every type later passed to show.
-        Appodeal.initialize(appKey, Appodeal.INTERSTITIAL | Appodeal.SKIPPABLE_VIDEO | Appodeal.REWARDED_VIDEO);
+        Appodeal.initialize(androidAppKey, Appodeal.INTERSTITIAL | Appodeal.SKIPPABLE_VIDEO | Appodeal.REWARDED_VIDEO);
     }
 
     /// <summary>

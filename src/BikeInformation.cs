@@ -122,19 +122,16 @@ public class BikeInformation : MonoBehaviour
 
 	private void InitializeBrakes(GameManager.BikeData data)
 	{
-		BikeController controller = GetComponent<BikeController>();
 		controller.breakTorque = brakingUpgrades[data.brakesUpgradeLevel].torque;
 	}
 
 	private void InitializeArmour(GameManager.BikeData data)
 	{
-		BikeController controller = GetComponent<BikeController>();
 		controller.jointBreakForce = armourUpgrades[data.armourUpgradeLevel].breakForce;
 	}
 
 	private void InitializeRotation(GameManager.BikeData data)
 	{
-		BikeController controller = GetComponent<BikeController>();
 		controller.bodyRotation = handlingUpgrades[data.handlingUpgradeLevel].rotationForce;
 	}
 }

@@ -9,14 +9,14 @@ public class BikeSpawner : MonoBehaviour
 	{
 		if(GameManager.selectedBikeGameObject)
 		{
-			GameObject bike = Instantiate(GameManager.selectedBikeGameObject, transform.position, Quaternion.identity) as GameObject;
+			Instantiate(GameManager.selectedBikeGameObject, transform.position, Quaternion.identity);
 		}
 		
 		else
 		{
 			// Falls back to the test bike so a level started directly still has a bike.
 			Debug.LogWarning("Bike prefab is NULL!");
-			GameObject bike = Instantiate(GameManager.component.TEST_BIKE, transform.position, Quaternion.identity) as GameObject;
+			GameObject bike = Instantiate(GameManager.component.TEST_BIKE, transform.position, Quaternion.identity);
 			bike.SetActive(true);
 		}
 		

@@ -345,7 +345,6 @@ public class GameManager : MonoBehaviour
         else
         {
             selectedLevelIndex++;
-            LevelData dataToInitialize = GetLevelData(selectedLevelIndex);
             ReadyToLoadLevel();
         }
     }
@@ -473,7 +472,7 @@ public class GameManager : MonoBehaviour
             // Example: upgradesTotalCost 11000 gives 2000; engine share 9/32 gives 562.5; at level
             // 1 that is 56.25, which rounds to 55.
             int cost = 5 * (int)Mathf.Round(((adjustedUpgradesTotal * upgradeWeight) * upgradeLevel / 10) / 5);
-            return Mathf.RoundToInt(cost);
+            return cost;
         }
     }
 

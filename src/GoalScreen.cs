@@ -58,12 +58,12 @@ public class GoalScreen : MonoBehaviour {
 		
 		timeLimit.gameObject.SetActive(true);
 		// The time limit is always shown, even when it is zero.
-		timeLimit.GetComponent<ObjectiveItem>().InitializeTimable(goals.timeLimit);
+		timeLimit.InitializeTimable(goals.timeLimit);
 		
 		if (goals.cash > 0)
 		{
 			moneyGoal.gameObject.SetActive(true);
-			moneyGoal.GetComponent<ObjectiveItem>().InitializeMoney(goals.cash);
+			moneyGoal.InitializeMoney(goals.cash);
 		}
 		else
 		{
@@ -74,7 +74,7 @@ public class GoalScreen : MonoBehaviour {
 		if (goals.frontFlips > 0)
 		{
 			frontFlipGoal.gameObject.SetActive(true);
-			frontFlipGoal.GetComponent<ObjectiveItem>().InitializeRepeatable(goals.frontFlips);
+			frontFlipGoal.InitializeRepeatable(goals.frontFlips);
 		}
 		else
 		{
@@ -85,7 +85,7 @@ public class GoalScreen : MonoBehaviour {
 		if (goals.backFlips > 0)
 		{
 			backFlipGoal.gameObject.SetActive(true);
-			backFlipGoal.GetComponent<ObjectiveItem>().InitializeRepeatable(goals.backFlips);
+			backFlipGoal.InitializeRepeatable(goals.backFlips);
 		}
 		else
 		{
@@ -96,7 +96,7 @@ public class GoalScreen : MonoBehaviour {
 		if (goals.wheelieDuration > 0)
 		{
 			wheelieGoal.gameObject.SetActive(true);
-			wheelieGoal.GetComponent<ObjectiveItem>().InitializeTimable(goals.wheelieDuration);
+			wheelieGoal.InitializeTimable(goals.wheelieDuration);
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class GoalScreen : MonoBehaviour {
 		if (goals.stoppieDuration > 0)
 		{
 			stoppieGoal.gameObject.SetActive(true);
-			stoppieGoal.GetComponent<ObjectiveItem>().InitializeTimable(goals.stoppieDuration);
+			stoppieGoal.InitializeTimable(goals.stoppieDuration);
 		}
 		else
 		{
@@ -118,7 +118,7 @@ public class GoalScreen : MonoBehaviour {
 		if (goals.perfectLandings > 0)
 		{
 			perfectLandingGoal.gameObject.SetActive(true);
-			perfectLandingGoal.GetComponent<ObjectiveItem>().InitializeRepeatable(goals.perfectLandings);
+			perfectLandingGoal.InitializeRepeatable(goals.perfectLandings);
 		}
 		else
 		{

@@ -97,7 +97,7 @@ public class StoppieTrickHandler : MonoBehaviour {
 		}
 		
 		// only the front wheel is touching the floor
-		if (!Physics2D.IsTouchingLayers (rearWheel, obstaclesMask) && ((bool)groundHit || wheelTouchingGround)) {
+		if (!Physics2D.IsTouchingLayers (rearWheel, obstaclesMask) && (groundHit || wheelTouchingGround)) {
 			if (GameStateManager.gameState == GameStateManager.GameState.PLAY && !carTouchGround) {
 				RaycastHit2D hit = Physics2D.Raycast (origin, Vector2.down, distance, obstaclesMask);
 				if (!hit) {

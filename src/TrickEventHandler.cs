@@ -82,7 +82,7 @@ public class TrickEventHandler : MonoBehaviour {
 		// Waits for the animator to reach "Wait" so the next pop-up does not cut off the hide
 		// animation.
 		while (!animator.GetCurrentAnimatorStateInfo (0).IsName ("Wait")) {
-			yield return new WaitForEndOfFrame ();;
+			yield return new WaitForEndOfFrame ();
 		}
 		// Drops queued copies of the same trick type so the same name is not shown twice in a row.
 		if (queue.Contains (trick)) {

@@ -95,7 +95,7 @@ public class WheelieTrickHandler : MonoBehaviour {
 		
 
 		// only the rear wheel is touching the floor
-		if (!Physics2D.IsTouchingLayers (frontWheel, obstaclesMask) && ((bool)groundHit || wheelTouchingGround)) {
+		if (!Physics2D.IsTouchingLayers (frontWheel, obstaclesMask) && (groundHit || wheelTouchingGround)) {
 			if (GameStateManager.gameState == GameStateManager.GameState.PLAY && !carTouchGround) {
 				RaycastHit2D hit = Physics2D.Raycast (origin, Vector2.down, distance, obstaclesMask);
 				if (!hit) {
